@@ -376,7 +376,7 @@ public class GameManager : MonoBehaviour
 				MediaPlayerBinding.play();
 				// Repeat and shuffle are set only when playback starts here, not when it was
 				// already playing.
-				MediaPlayerBinding.setRepeatAndShuffle(MusicRepeatMode.MusicRepeatModeAll, MusicShuffleMode.MusicShuffleModeOff);
+				MediaPlayerBinding.setRepeatAndShuffle(MusicRepeatMode.All, MusicShuffleMode.Off);
 			}
 			canDisplayCurrentMediaPlayerTrack = true;
 			
