@@ -116,6 +116,7 @@ public class iTween : MonoBehaviour {
 
 	float Ease(float t) {
 		const float s = 1.70158f, s2 = s * 1.525f;
+		if (t >= 1) return 1;
 		switch (ease) {
 			case EaseType.easeOutBack:
 				t -= 1;
@@ -128,7 +129,7 @@ public class iTween : MonoBehaviour {
 			case EaseType.easeInBounce: return 1 - Bounce(1 - t);
 			case EaseType.easeOutBounce: return Bounce(t);
 			case EaseType.easeInOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : Bounce(2 * t - 1) / 2 + 0.5f;
-			default: return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
+			default: return 1 - (float)Math.Pow(2, -10 * t);
 		}
 	}
 
