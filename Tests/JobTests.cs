@@ -65,8 +65,10 @@ public class JobTests : Play {
 
 	[Fact]
 	public void PlatformLayouts_HideWhatTheirCodeHides() {
+		GameCenterBinding.authenticated = false;
 		foreach (string platform in new[] { "desktop", "android", "iphone" }) {
 			Start(platform);
+			Assert.Equal(platform == "iphone", GameCenterBinding.isPlayerAuthenticated());
 			Assert.Equal(platform == "desktop", At("_MobileOptions").y == 1000);
 			Assert.Equal(platform != "iphone", At("Texture_GameCenter").y == 1000);
 			Assert.Equal(platform == "iphone", At("Button_Quit").y == 1000);
@@ -75,7 +77,6 @@ public class JobTests : Play {
 			Assert.Equal(platform != "iphone", At("_iPodStuff").y == 1000);
 			Assert.Equal(platform != "iphone", At("Checkbox_UseiPod").y == 1000);
 		}
-		Assert.True(GameCenterBinding.isPlayerAuthenticated());
 	}
 
 	[Fact]

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Prime31 { }
 
 public class GameCenterBinding {
-	static bool authenticated;
+	public static bool authenticated;
 	// Each leaderboard keeps its best score.
 	public static readonly Dictionary<string, long> boards = new Dictionary<string, long>();
 
