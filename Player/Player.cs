@@ -78,6 +78,7 @@ public static class Player {
 				case "hit":
 					GameObject a = GameObject.Find(w[1]), b = GameObject.Find(w.Length > 2 ? w[2] : "_BikeController");
 					Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
+					if (!ca || !cb) throw new FormatException();
 					a.SendMessage("OnTriggerEnter", cb);
 					b.SendMessage("OnTriggerEnter", ca);
 					break;
