@@ -94,7 +94,7 @@ public class iTween : MonoBehaviour {
 			begun = true;
 			if (type == "move") to = Axes(args, from = position);
 			else if (type == "scale") from = transform.localScale;
-			else if (type == "fade") from.x = GetComponent<GUITexture>().color.a;
+			else if (type == "fade") from.x = fade.color.a;
 			else from = position;
 		}
 		float t = time > 0 ? Mathf.Clamp((elapsed - delay) / time, 0, 1) : 1, e = Ease(t);
@@ -103,9 +103,9 @@ public class iTween : MonoBehaviour {
 		else if (type == "shake") position = from + new Vector3(Shake(to.x), Shake(to.y), Shake(to.z)) * (1 - t);
 		else if (type == "punch") position = from + to * ((float)Math.Sin(t * Math.PI * 4) * (1 - t));
 		else {
-			Color c = GetComponent<GUITexture>().color;
+			Color c = fade.color;
 			c.a = from.x * (1 - e) + to.x * e;
-			GetComponent<GUITexture>().color = c;
+			fade.color = c;
 		}
 		if (t < 1) return;
 		enabled = false;
