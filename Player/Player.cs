@@ -2,7 +2,6 @@
 // runs frames at 50 a second and passes the typed commands in as input.
 using System;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 
 public static class Player {
@@ -101,7 +100,7 @@ public static class Player {
 				default:
 					throw new FormatException();
 			}
-		} catch (Exception e) when (!(e is TargetInvocationException)) {
+		} catch (Exception) {
 			Console.WriteLine("can't read: " + line);
 		}
 	}

@@ -196,6 +196,13 @@ public class JobTests : Play {
 		Assert.True(Get<GOAnim>("Main Camera").enabled);
 		Run("wait 19");
 		Assert.False(Get<GOAnim>("Main Camera").enabled);
+
+		// Hit before the intro ends: its end starts the ride again and the bike's script throws every
+		// frame; the engine logs that and the run still ends with the stats.
+		Ride(wait: "0");
+		Run("hit Obstacle_coming", "wait 14");
+		Assert.Equal("0.0Km", Text("Label_DistanceTotal"));
+		Assert.Equal(0f, At("_PanelGameStats").y);
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -104,8 +105,21 @@ namespace UnityEngine {
 			if (!methods.TryGetValue((type, method), out m))
 				methods[(type, method)] = m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m == null) return null;
-			object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+			object result;
+			try {
+				result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+			} catch (TargetInvocationException e) {
+				Log(e.InnerException);
+				return null;
+			}
 			return result is IEnumerator ? Run((MonoBehaviour)c, (IEnumerator)result, name) : result;
+		}
+
+		// A script's exception is logged, as Unity does, and the frame goes on; standard output stays the game's.
+		// The method named is the deepest one outside the runtime, the script's own.
+		static void Log(Exception e) {
+			MethodBase site = Array.Find(new StackTrace(e).GetFrames(), f => f.GetMethod()?.Module != typeof(object).Module)?.GetMethod();
+			Console.Error.WriteLine("{0}: {1} ({2}.{3})", e.GetType().Name, e.Message, site?.DeclaringType, site?.Name);
 		}
 
 		// A coroutine runs at once up to its first yield.
@@ -116,8 +130,16 @@ namespace UnityEngine {
 			return c;
 		}
 
+		// As in Unity, a coroutine that throws is logged and ends.
 		static void Step(Coroutine c) {
-			if (!c.routine.MoveNext()) {
+			bool more;
+			try {
+				more = c.routine.MoveNext();
+			} catch (Exception e) {
+				Log(e);
+				more = false;
+			}
+			if (!more) {
 				c.done = true;
 				return;
 			}
