@@ -2,6 +2,8 @@
 // runs frames at 50 a second and passes the typed commands in as input.
 using System;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Player {
@@ -12,13 +14,19 @@ public static class Player {
 			Console.WriteLine("usage: Player [desktop|android|iphone] [WIDTHxHEIGHT]");
 			return;
 		}
-		Start(platform, int.Parse(size[0]), int.Parse(size[1]));
+		Start(platform, int.Parse(size[0]), int.Parse(size[1]), "PlayerPrefs.txt");
 		string line;
 		while (!Host.quit && (line = Console.ReadLine()) != null) Run(line);
+		File.WriteAllLines("PlayerPrefs.txt", PlayerPrefs.all.Select(p => p.Key + " " + (p.Value is int ? "int " : "float ") + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
 	}
 
-	public static void Start(string platform, int width = 960, int height = 640) {
+	// Unity keeps the prefs between starts: Main keeps them in a file, one `KEY int|float VALUE` a line.
+	public static void Start(string platform, int width = 960, int height = 640, string prefsFile = null) {
 		Host.Reset();
+		if (prefsFile != null && File.Exists(prefsFile))
+			foreach (string[] p in File.ReadAllLines(prefsFile).Select(l => l.Split(' ')))
+				if (p[1] == "int") PlayerPrefs.SetInt(p[0], int.Parse(p[2], CultureInfo.InvariantCulture));
+				else PlayerPrefs.SetFloat(p[0], Number(p[2]));
 		Host.levels[0] = First;
 		Host.levels[2] = Menu;
 		Host.levels[3] = Ride;
