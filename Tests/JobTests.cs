@@ -151,7 +151,7 @@ public class JobTests : Play {
 		Assert.Equal(430f, At("_Collectibles(Clone)").z);
 		Run("hit Enter_Marker_1", "wait 0.02");
 		Assert.Equal(1278f, At("_Road_2").z);
-		Assert.Equal(860f, At("_Collectibles(Clone)").z);
+		Assert.Equal(856f, At("_Collectibles(Clone)").z);
 		Assert.Single(Host.scene, go => go.name == "_Collectibles(Clone)");
 		Run("hit _TrafficTrigger Car_coming");
 		Assert.Equal(500f, At("_TrafficTrigger").z);
@@ -267,6 +267,12 @@ public class JobTests : Play {
 		Assert.Equal(0f, At("_PanelGameControls").y);
 		Assert.Equal(Get<GUIText>("_Distance").text, Text("Label_Distance"));
 		Run("click btnGameControlsPanel_Pause_Clicked", "wait 1.8", "click btnPauseMenuPanel_Quit_Clicked", "wait 0.9");
+		Assert.Equal(2, Application.loadedLevel);
+		// Resume or quit before time has stopped: the pending stop is cancelled.
+		Ride();
+		Run("click btnGameControlsPanel_Pause_Clicked", "wait 1", "click btnPauseMenuPanel_Resume_Clicked", "wait 1");
+		Assert.Equal(1f, Time.timeScale);
+		Run("click btnGameControlsPanel_Pause_Clicked", "wait 1", "click btnPauseMenuPanel_Quit_Clicked", "wait 0.9");
 		Assert.Equal(2, Application.loadedLevel);
 	}
 

@@ -294,8 +294,10 @@ public class GameManager : MonoBehaviour
 	
 	private void btnPauseMenuPanel_Resume_Clicked ()
 	{
-		// Time is restored first so the tweens that bring the controls back can advance.
+		// Time is restored first so the tweens that bring the controls back can advance, and a pause
+		// still waiting to stop time is cancelled.
 		Time.timeScale = 1f;
+		StopCoroutine("btnGameControlsPanel_Pause_Clicked");
 		
 		iTween.MoveTo(moveRightButton_GUITex.gameObject, iTween.Hash("x", 0.95, "delay", 0.3f, "time", 1.0f, "easetype", iTween.EaseType.easeInBounce, "space", Space.Self));
 		iTween.MoveTo(moveLeftButton_GUITex.gameObject, iTween.Hash("x", 0.05, "delay", 0.3f, "time", 1.0f, "easetype", iTween.EaseType.easeInBounce, "space", Space.Self));
@@ -308,8 +310,9 @@ public class GameManager : MonoBehaviour
 	private IEnumerator btnPauseMenuPanel_Quit_Clicked ()
 	{
 		// Time must run again before the wait below, since WaitForSeconds uses scaled time and
-		// would never end while paused.
+		// would never end while paused; a pause still waiting to stop time is cancelled.
 		Time.timeScale = 1f;
+		StopCoroutine("btnGameControlsPanel_Pause_Clicked");
 		
 		// iPod playback is paused on quit only when the player switched to iPod music.
 		if(panelPauseMenu_iPodCheckbox.isChecked){

@@ -7,8 +7,8 @@ public class PlacePrefabs : MonoBehaviour
 	public Transform collectibles_prefab;
 	
 	/// <summary>
-	/// Z offset of the next collectible set; it grows by 430 per segment, one step ahead of the
-	/// road.
+	/// Z offset of the next collectible set; it grows by 426 per segment, as the road pieces do, so
+	/// the set keeps its place on the road.
 	/// </summary>
 	private int _Zdistance;
 	
@@ -29,7 +29,7 @@ public class PlacePrefabs : MonoBehaviour
 		
 		Place_Collectibles();
 		
-		_Zdistance = _Zdistance + 430;
+		_Zdistance = _Zdistance + 426;
 	}
 	
 	
@@ -39,7 +39,7 @@ public class PlacePrefabs : MonoBehaviour
 		
 		Place_Collectibles();
 		
-		_Zdistance = _Zdistance + 430;
+		_Zdistance = _Zdistance + 426;
 	}
 	
 	

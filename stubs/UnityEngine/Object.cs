@@ -76,10 +76,11 @@ namespace UnityEngine {
 			return c;
 		}
 
-		// Calls the named method, private ones too, on every component; one that returns IEnumerator runs as a coroutine.
+		// Calls the named method, private ones too, on every component; one that returns IEnumerator runs as a coroutine
+		// that StopCoroutine stops by that name, as one StartCoroutine started.
 		public void SendMessage(string methodName, object value = null) {
 			foreach (Component c in components.ToArray())
-				Host.Call(c, methodName, value, null);
+				Host.Call(c, methodName, value, methodName);
 		}
 
 		public static GameObject Find(string name) { return Host.scene.Find(go => go.name == name); }
