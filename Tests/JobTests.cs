@@ -238,11 +238,22 @@ public class JobTests : Play {
 	}
 
 	[Fact]
-	public void AfterGameOver_TheRiderRidesOffThenTheScriptStops() {
+	public void AfterGameOver_TheRiderIsResetOrRidesOffThenTheScriptStops() {
+		// Return or a tap after the crash resets the rider at once.
+		Ride("android");
+		Run("hit Obstacle_coming", "wait 1", "touch 480 320", "wait 0.02", "release");
+		Assert.Equal("start-engine", Clip());
+		Ride();
+		Run("hit Obstacle_coming", "wait 1", "key Return", "wait 2.6");
+		Assert.Equal("drive-loop", Clip());
+		float z = At("_BikeController").z;
+		Run("wait 1");
+		Assert.Equal(40 * 0.45454547f, At("_BikeController").z - z, 1);
+
 		Ride();
 		Run("hit Obstacle_coming", "wait 21.1");
 		Assert.Equal("drive-loop", Clip());
-		float z = At("_BikeController").z;
+		z = At("_BikeController").z;
 		Run("wait 1");
 		Assert.Equal(40 * 0.45454547f, At("_BikeController").z - z, 1);
 		Run("wait 11");

@@ -192,11 +192,12 @@ public class BikeController  : MonoBehaviour
     	
     	LeanLeftRight();
     	
+    	// The reset handlers run while crashed too: a touch or Return after a crash is what resets.
+    	Reset_after_crash();
+    	if (useMobileControls)
+   			PlayRandomAnimation();
+    	
 		if (!crashed){
-			
-	    	Reset_after_crash();
-	    	if (useMobileControls)
-	   			PlayRandomAnimation();
 			
 			if  (audio.pitch > 2.0f)
 				audio.pitch = 2.0f;
@@ -629,7 +630,7 @@ public class BikeController  : MonoBehaviour
 					// Stops only the coroutine started by name, and only when auto reset was
 					// flagged.
 					if (auto_reset_selected)
-						StopCoroutine("Select_auto_reset");
+						StopCoroutine("Select_auto_reset_onGameOver");
 					StartCoroutine("Select_manual_reset");	
 				}
 				else if (canSteer)
@@ -893,7 +894,7 @@ public class BikeController  : MonoBehaviour
 	    	if (crashed)
 	    	{
 	    		if (auto_reset_selected)
-	    			StopCoroutine("Select_auto_reset");
+	    			StopCoroutine("Select_auto_reset_onGameOver");
 	    		StartCoroutine("Select_manual_reset");	
 	    	}
 	    	else if (canSteer)
