@@ -239,26 +239,26 @@ public class JobTests : Play {
 
 	[Fact]
 	public void AfterGameOver_TheRiderIsResetOrRidesOffThenTheScriptStops() {
+		void RidesOnInGearOne() {
+			Assert.Equal("drive-loop", Clip());
+			float from = At("_BikeController").z;
+			Run("wait 1");
+			Assert.Equal(40 * 0.45454547f, At("_BikeController").z - from, 1);
+		}
 		// Return or a tap after the crash resets the rider at once.
 		Ride("android");
 		Run("hit Obstacle_coming", "wait 1", "touch 480 320", "wait 0.02", "release");
 		Assert.Equal("start-engine", Clip());
 		Ride();
 		Run("hit Obstacle_coming", "wait 1", "key Return", "wait 2.6");
-		Assert.Equal("drive-loop", Clip());
-		float z = At("_BikeController").z;
-		Run("wait 1");
-		Assert.Equal(40 * 0.45454547f, At("_BikeController").z - z, 1);
+		RidesOnInGearOne();
 
 		Ride();
 		Run("hit Obstacle_coming", "wait 21.1");
-		Assert.Equal("drive-loop", Clip());
-		z = At("_BikeController").z;
-		Run("wait 1");
-		Assert.Equal(40 * 0.45454547f, At("_BikeController").z - z, 1);
+		RidesOnInGearOne();
 		Run("wait 11");
 		Assert.False(Get<BikeController>("_BikeController").enabled);
-		z = At("_BikeController").z;
+		float z = At("_BikeController").z;
 		Run("wait 1");
 		Assert.Equal(z, At("_BikeController").z);
 	}

@@ -44,7 +44,7 @@ namespace UnityEngine {
 			Application.loadedLevel = level;
 			levels[level]();
 			foreach (GameObject go in scene.ToArray())
-				foreach (Component c in go.components.ToArray()) Call(c, "Awake", null, null);
+				foreach (Component c in go.components.ToArray()) Call(c, "Awake", null);
 		}
 
 		public static void Frame(float step) {
@@ -54,7 +54,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabled && !b.started) {
 					b.started = true;
-					Call(b, "Start", null, null);
+					Call(b, "Start", null);
 				}
 			Each("FixedUpdate");
 			foreach (GameObject go in scene.ToArray()) {
@@ -78,11 +78,11 @@ namespace UnityEngine {
 
 		static void Each(string message) {
 			foreach (MonoBehaviour b in Behaviours())
-				if (b.enabled && b.started && !b.destroyed) Call(b, message, null, null);
+				if (b.enabled && b.started && !b.destroyed) Call(b, message, null);
 		}
 
 		internal static void Awake(GameObject go) {
-			foreach (Component c in go.components.ToArray()) Call(c, "Awake", null, null);
+			foreach (Component c in go.components.ToArray()) Call(c, "Awake", null);
 			foreach (Transform child in go.transform.children.ToArray()) Awake(child.gameObject);
 		}
 
@@ -99,7 +99,8 @@ namespace UnityEngine {
 			o.destroyed = true;
 		}
 
-		internal static object Call(Component c, string method, object arg, string name) {
+		// A coroutine it starts is named after the method, so StopCoroutine can stop it by that name.
+		internal static object Call(Component c, string method, object arg) {
 			Type type = c.GetType();
 			MethodInfo m;
 			if (!methods.TryGetValue((type, method), out m))
@@ -112,7 +113,7 @@ namespace UnityEngine {
 				Log(e.InnerException);
 				return null;
 			}
-			return result is IEnumerator ? Run((MonoBehaviour)c, (IEnumerator)result, name) : result;
+			return result is IEnumerator ? Run((MonoBehaviour)c, (IEnumerator)result, method) : result;
 		}
 
 		// A script's exception is logged, as Unity does, and the frame goes on; standard output stays the game's.

@@ -76,11 +76,10 @@ namespace UnityEngine {
 			return c;
 		}
 
-		// Calls the named method, private ones too, on every component; one that returns IEnumerator runs as a coroutine
-		// that StopCoroutine stops by that name, as one StartCoroutine started.
+		// Calls the named method, private ones too, on every component; one that returns IEnumerator runs as a coroutine.
 		public void SendMessage(string methodName, object value = null) {
 			foreach (Component c in components.ToArray())
-				Host.Call(c, methodName, value, methodName);
+				Host.Call(c, methodName, value);
 		}
 
 		public static GameObject Find(string name) { return Host.scene.Find(go => go.name == name); }
@@ -107,7 +106,7 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool started;
 
-		public Coroutine StartCoroutine(string methodName) { return Host.Call(this, methodName, null, methodName) as Coroutine; }
+		public Coroutine StartCoroutine(string methodName) { return Host.Call(this, methodName, null) as Coroutine; }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Host.Run(this, routine, null); }
 
 		// Stops only the coroutines that were started by this name on this behaviour.
